@@ -132,9 +132,7 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				Debugger.LogError("PushMessagePopup.SetPushMessage " + e.ToString());
 			}
 	
-			// This line sits outside the try, so a non-numeric amount that was logged above still
-			// throws here.
-			rewardInfo.text = "x" + msg.amount + " " + (Convert.ToInt32(msg.amount) > 1 ? "Hints" : "Hint");
+			rewardInfo.text = "x" + msg.amount + " " + (itemAmount > 1 ? "Hints" : "Hint");
 			itemAniCount.text = "+" + msg.amount;
 		}
 		

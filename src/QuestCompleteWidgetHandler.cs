@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class QuestCompleteWidgetHandler : MonoBehaviour
+{
+	public Data.Quest data;
+}
