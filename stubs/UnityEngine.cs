@@ -236,7 +236,6 @@ namespace UnityEngine
 				if (!typeof(Object).IsAssignableFrom(field.FieldType) || !(field.IsPublic || field.IsDefined(typeof(SerializeField))))
 					continue;
 				GameObject placeholder = new GameObject(field.Name);
-				placeholder.transform.parent = root.transform;
 				// a particle prefab's placeholder carries its emitter
 				if (field.Name.StartsWith("particle"))
 					placeholder.AddComponent<ParticleEmitter>();

@@ -56,8 +56,10 @@ public class PopupTests
 		foreach (var (message, leave) in new[] { ("OnClickOk", true), ("OnClickClose", false), ("OnEscape", false) })
 		{
 			PlayExitPopupHandler popup = Open<PlayExitPopupHandler>("PlayExitPopup", null);
+			BMSoundHelper.played.Clear();
 			popup.gameObject.SendMessage(message);
 			Assert.Equal(leave, result);
+			Assert.Equal(message != "OnEscape", BMSoundHelper.played.Contains("se_btnclick"));
 			Assert.False(popup.gameObject.activeSelf);
 		}
 	}
