@@ -54,10 +54,10 @@ public class IapUnLockPackagePopupHandler : MonoBehaviour, IHandlerBase, IPopupW
 		Scene.Lock("Loading");
 		// The lock shows "Loading" for the whole purchase, and the callback always unlocks it
 		// first, whether the buy succeeded or not.
-		StoreService.ProcessBuyItem(item, (bool succese) =>
+		StoreService.ProcessBuyItem(item, (bool success) =>
 		{
 			Scene.Unlock();
-			if (succese)
+			if (success)
 			{
 				data.record.isLocked = false;
 				data.record.isNewUnlock = true;

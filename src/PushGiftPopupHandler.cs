@@ -96,11 +96,11 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		itemAniCount.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 
 		startPos.y = itemAniCountPos.y + 1;
-		Sequence seq2 = new Sequence(parms);
-		seq2.Insert(0f, HOTween.To(itemAniCount.gameObject.transform, 1f, new TweenParms().Prop("localPosition", startPos)));
-		seq2.Insert(0.5f, HOTween.To(itemAniCount, 0.5f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f))));
+		Sequence seq = new Sequence(parms);
+		seq.Insert(0f, HOTween.To(itemAniCount.gameObject.transform, 1f, new TweenParms().Prop("localPosition", startPos)));
+		seq.Insert(0.5f, HOTween.To(itemAniCount, 0.5f, new TweenParms().Prop("color", new Color(1.0f, 1.0f, 1.0f, 0.0f))));
 
-		seq2.Play();
+		seq.Play();
 	}
 
 	void SetPushMessage()
@@ -111,7 +111,7 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		
 		Debugger.Log("ControlCenter.ShowMessage - " + msg.idx);
 		
-		string desciption = WWW.UnEscapeURL(msg.desc);
+		string descriptionText = WWW.UnEscapeURL(msg.desc);
 		string tagInfo = string.Empty;
 	    
 		itemAmount = 0;
@@ -123,7 +123,7 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				Debugger.Assert(itemAmount > 0, "ControlCenter.ShowMessage amount is Zero");
 				Debugger.Assert(msg.item.Equals("hint"), "ControlCenter.Showmessage item not hint");
 				{
-					desciption += string.IsNullOrEmpty(msg.desc) ? string.Empty : "\n";
+					descriptionText += string.IsNullOrEmpty(msg.desc) ? string.Empty : "\n";
 					tagInfo += itemAmount;
 				}
 		    }
@@ -150,7 +150,7 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		btnClose.SetActive(itemAmount <= 0);
 		itemAniCount.gameObject.SetActive (false);
 		
-		description.text = desciption;
+		description.text = descriptionText;
 		btnCollider.enabled = true;
 	}
 }

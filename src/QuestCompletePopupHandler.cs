@@ -44,10 +44,10 @@ public class QuestCompletePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	{
 		// The first element is "self", with a single Data.Quest, or "all", with an array of quest
 		// widgets, in the second element.
-		object[] param_ = (object[]) param;
-		if (((string)param_[0]).Equals("self"))
+		object[] args = (object[]) param;
+		if (((string)args[0]).Equals("self"))
 		{
-		    quest = (Data.Quest) param_[1];
+		    quest = (Data.Quest) args[1];
 	
 			message1.text = string.Format("Completed the \"{0}\" Quest", quest.title);
 		    message1.Commit();
@@ -71,9 +71,9 @@ public class QuestCompletePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		    quest.record.isRecive = true;
 		    quest.SaveContext();
 		}
-		else if (((string)param_[0]).Equals("all"))
+		else if (((string)args[0]).Equals("all"))
 		{
-	        QuestCompleteWidgetHandler[] questWidgetList = (QuestCompleteWidgetHandler[]) param_[1];
+	        QuestCompleteWidgetHandler[] questWidgetList = (QuestCompleteWidgetHandler[]) args[1];
 			
 			message1.text = string.Format("Completed the {0} Quests", questWidgetList.Length);
 			message1.Commit();
