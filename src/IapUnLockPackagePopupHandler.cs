@@ -30,8 +30,7 @@ public class IapUnLockPackagePopupHandler : MonoBehaviour, IHandlerBase, IPopupW
 		starCount.text = string.Format("{0}", Convert.ToInt32(data.unLockTarget) - DataContainer<Data.Root>.Data.StarCount());
 		starCount.Commit();
 		
-		string price = ServerPrice.GetItemPrice(data.iap);
-		itemPrice.text = price;
+		itemPrice.text = ServerPrice.GetItemPrice(data.iap);
 		itemPrice.Commit();
 	
 		TextScaleExt.SetTextScale(itemPrice, 7);

@@ -32,7 +32,7 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	{
 		msg = (ControlCenter.Msg)param;
 
-		Debugger.Assert(!(msg == null), "PushMessagePopupHandler.OnEnterPopup : message is null");
+		Debugger.Assert(msg != null, "PushMessagePopupHandler.OnEnterPopup : message is null");
 		SetPushMessage();
 	}
 
@@ -112,7 +112,6 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		Debugger.Log("ControlCenter.ShowMessage - " + msg.idx);
 		
 		string descriptionText = WWW.UnEscapeURL(msg.desc);
-		string tagInfo = string.Empty;
 	    
 		itemAmount = 0;
 		if (string.IsNullOrEmpty(msg.item) == false)
@@ -122,10 +121,7 @@ public class PushGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				itemAmount = Convert.ToInt32(msg.amount);
 				Debugger.Assert(itemAmount > 0, "ControlCenter.ShowMessage amount is Zero");
 				Debugger.Assert(msg.item.Equals("hint"), "ControlCenter.Showmessage item not hint");
-				{
-					descriptionText += string.IsNullOrEmpty(msg.desc) ? string.Empty : "\n";
-					tagInfo += itemAmount;
-				}
+				descriptionText += string.IsNullOrEmpty(msg.desc) ? string.Empty : "\n";
 		    }
 			catch (Exception e)
 			{

@@ -51,8 +51,7 @@ public class QuestCompletePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	
 			message1.text = string.Format("Completed the \"{0}\" Quest", quest.title);
 		    message1.Commit();
-		    string itemName =  quest.rewardCount > 1 ? quest.rewardCount + " Hints" :  quest.rewardCount + " Hint";
-		    message3.text = itemName;
+		    message3.text = quest.rewardCount > 1 ? quest.rewardCount + " Hints" : quest.rewardCount + " Hint";
 		    message3.Commit();
 
             // The wallet count is read before Gain, so the counter starts at the old total and the
@@ -86,15 +85,14 @@ public class QuestCompletePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 			    questWidgetList[i].data.SaveContext();
 			}
 			
-			string itemName =  rewardCount > 1 ? rewardCount + " Hints" :  rewardCount + " Hint";
-		    message3.text = itemName;
+		    message3.text = rewardCount > 1 ? rewardCount + " Hints" : rewardCount + " Hint";
 		    message3.Commit();
 									
 			animationCount = Wallet.GetItemCount("hint");
             hintAnimationText.text = string.Format("x{0}", Wallet.GetItemCount("hint"));
             hintAnimationText.Commit();
 						
-            hintCount.text = rewardCount + string.Empty;;
+            hintCount.text = rewardCount + string.Empty;
             hintCount.Commit();
 
 			// The summed total is granted as the reward type of the first quest, so every quest in

@@ -71,8 +71,7 @@ public class QuestNonCompletePopupHandler : MonoBehaviour, IHandlerBase, IPopupW
             btnOk.SetActive(true);
         }
         
-        string rewardNum = quest.rewardCount > 1 ?  quest.rewardCount + " hints!" :  quest.rewardCount + " hint!";
-        desc.text = string.Format("{0}", rewardNum);
+        desc.text = quest.rewardCount > 1 ? quest.rewardCount + " hints!" : quest.rewardCount + " hint!";
         desc.Commit();
     }
 
