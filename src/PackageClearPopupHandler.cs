@@ -118,7 +118,7 @@ public class PackageClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	/// </summary>
 	private IEnumerator coClearPopupAnimation()
 	{
-		HOTween.To(ribbon.transform, 0.3f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
+		HOTween.To(ribbon.transform, 0.3f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
 		yield return new WaitForSeconds(0.2f);	
 		
 		BMSoundHelper.Play("se_packageclear", false, 1f);
@@ -136,7 +136,7 @@ public class PackageClearPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		
 		yield return new WaitForSeconds(0.5f);
 
-		HOTween.To(btnRoot.gameObject.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
+		HOTween.To(btnRoot.gameObject.transform, 0.5f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
 	    yield return new WaitForSeconds(0.3f);	
 	}
 }

@@ -147,7 +147,7 @@ public class QuestCompletePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	
 		ribbon.gameObject.transform.localScale = new Vector3(0f, 0.5f, 1f);
 	
-		HOTween.To(ribbon.transform, 0.3f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutBack));
+		HOTween.To(ribbon.transform, 0.3f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
 		yield return new WaitForSeconds(0.2f);	
 
         gift.gameObject.Popup(0.5f);
